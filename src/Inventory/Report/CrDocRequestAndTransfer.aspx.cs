@@ -200,6 +200,9 @@ public class Inventory_Report_CrDocRequestAndTransfer : System.Web.UI.Page, Syst
                     {
                         rowDetail[a] = dtForCr.dtDocDetail.Rows[i][a];
                     }
+                    Material material = GetMaterialGroup(rowDetail["MaterialCode"].ToString());
+                    rowDetail["MaterialGroupID"] = material.MaterialGroupId;
+                    rowDetail["MaterialGroupName"] = material.MaterialGroupName;
                     if (dtForCr.DocumentType == 3 || dtForCr.DocumentType == 1000)
                     {
                         rowDetail["DocumentShopID"] = GetDocShopId(dtForCr.dtDocumentData.Rows[x]["ToInventoryName"].ToString());
