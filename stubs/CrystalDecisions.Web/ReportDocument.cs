@@ -77,6 +77,16 @@ namespace CrystalDecisions.CrystalReports.Engine
             response.End();
         }
 
+        public void Close()
+        {
+            dataSource = null;
+        }
+
+        public void Dispose()
+        {
+            Close();
+        }
+
         static string Line(string text)
         {
             return "(" + text.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)") + ") '\n";

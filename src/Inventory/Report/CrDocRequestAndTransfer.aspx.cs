@@ -29,6 +29,7 @@ public class Inventory_Report_CrDocRequestAndTransfer : System.Web.UI.Page, Syst
     POSInventoryPOROModule.POSInventoryPOROModule posInv;
     POSInventoryPOROModule.DataTableForCrytalReportDocumentPreview dtForCr;
     POSInventoryPOROModule.Document_Data docData;
+    ReportDocument r = new ReportDocument();
 
     Configuration config;  
     int langId = 1;
@@ -156,7 +157,6 @@ public class Inventory_Report_CrDocRequestAndTransfer : System.Web.UI.Page, Syst
             }
         }
 
-        ReportDocument r = new ReportDocument();
         DataSet dataSet1 = new DataSet();
         DataTable dt1 = new DataTable("dtDocRequestDetail");
         DataTable dt2 = new DataTable("dtDocRequestData");
@@ -259,5 +259,7 @@ public class Inventory_Report_CrDocRequestAndTransfer : System.Web.UI.Page, Syst
     protected void Page_Unload(object sender, EventArgs e)
     {
         conn.Close();
+        r.Close();
+        r.Dispose();
     }
 }
