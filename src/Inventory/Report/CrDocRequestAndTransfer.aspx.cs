@@ -10,19 +10,15 @@ using CrystalDecisions.CrystalReports.Engine;
 using CrystalDecisions.Shared;
 using System.IO;
 using POSInventoryPOROModule;
-using System.Web.Profile;
 using System.Configuration;
 using LoggingErrorMessage;
 using ClsWebInventory;
 using InventoryStockCount;
 
-public class Inventory_Report_CrDocRequestAndTransfer : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
+public class Inventory_Report_CrDocRequestAndTransfer : System.Web.UI.Page
 {
     protected CrystalDecisions.Web.CrystalReportViewer CrystalReportViewer1;
     protected System.Web.UI.HtmlControls.HtmlForm form1;
-
-    protected new DefaultProfile Profile { get { return (DefaultProfile)Context.Profile; } }
-    protected new HttpApplication ApplicationInstance { get { return Context.ApplicationInstance; } }
 
     CDBUtil dbUtil = new CDBUtil();
     MySqlConnection conn = new MySqlConnection();
