@@ -70,11 +70,11 @@ public class Inventory_Report_CrDocRequestAndTransfer : System.Web.UI.Page
                 Shops.InventoryDefault(dbUtil, conn, ref shops, ref refResultText);
                 try
                 {
-                    foreach (Shop_Data list in shops)
+                    foreach (Shop_Data shop in shops)
                     {
-                        if (list.IsDefault)
+                        if (shop.IsDefault)
                         {
-                            defaultInv = list.ProductLevelID;
+                            defaultInv = shop.ProductLevelID;
                         }
                     }
                 }
